@@ -164,6 +164,8 @@ namespace WordGames
 				root.manualHeight = 768;
 				
 				m_keyboard.SetColumnCount(4);
+
+				transform.localScale = Vector3.one;
 				
 				m_background.transform.rotation = Quaternion.identity;
 			}
@@ -173,8 +175,7 @@ namespace WordGames
 
 				m_keyboard.SetColumnCount(9);
 
-				// Only the portrait branch sets the scale, so after a turn back to landscape the
-				// panel keeps the 0.92 scale.
+				// Portrait shrinks the panel to 0.92; landscape puts it back to one.
 				transform.localScale = Vector3.one * 0.92f;
 				
 				m_background.transform.rotation = Quaternion.identity;

@@ -17,12 +17,12 @@ namespace WordGames
 		
 		public void SetTitle(string title)
 		{
-			
+			m_title.text = title;
 		}
 		
 		public void SetBody(string body)
 		{
-			
+			m_body.text = body;
 		}
 	}
 }

@@ -1,0 +1,13 @@
+namespace WordGames
+{
+	/// <summary>
+	/// Word search game states.
+	/// </summary>
+	public enum STATE
+	{
+		MENU,
+		GAME,
+		PAUSED,
+		END
+	}
+}
