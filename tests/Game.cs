@@ -80,10 +80,13 @@ sealed class Game : IDisposable
 		Run("tap Hangman", "tap Close");
 	}
 
-	/// <summary>Drags a letter from the keyboard to the screen point given (the gallows by default).</summary>
+	/// <summary>
+	/// Drags a letter from the keyboard to the screen point given (the gallows by default), after
+	/// a user's pause that lets the keyboard's last drop animation end.
+	/// </summary>
 	public List<string> Drag(char letter, int toX = 300, int toY = 400)
 	{
-		List<string> screen = Show();
+		List<string> screen = Run("wait 0.3", "show");
 		string label = screen.First(l => l.Contains("/Keyboard/Tile_") && l.Contains("/Letter ") && Text(l) == char.ToUpper(letter).ToString());
 		(int x, int y) = Position(Line(screen, PathOf(label).Replace("/Letter", "")));
 		return Run("press " + (x + 20) + " " + (y - 20), "move " + toX + " " + toY, "release", "wait 0.5");
