@@ -86,6 +86,7 @@ namespace WordGames
 
 		public void SetGreen()
 		{
+			m_isRed = false;
 			m_isGreen = true;
 			UpdateColor();
 		}
