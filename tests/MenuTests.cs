@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -17,6 +18,16 @@ public class MenuTests
 		Assert.Null(Game.Line(screen, "DebugPanel"));
 		Assert.Equal(("On", "On", "On"), (game.Pref("settingsSound"), game.Pref("settingsMusic"), game.Pref("settingsSFX")));
 		Assert.Equal(("Alpha", "Normal", "On"), (game.Pref("settingsKeyboardLayout"), game.Pref("settingsHangmanDifficulty"), game.Pref("settingsHangmanTutorial")));
+	}
+
+	[Fact]
+	public void ThePrefDefaultsKeepTheValuesAlreadySaved()
+	{
+		using Game game = new Game(prepareData: path => File.WriteAllText(Path.Combine(path, "prefs.json"), "{\"settingsSound\":\"Off\",\"settingsMusic\":\"Off\"}"));
+		List<string> lines = game.Run("tap Settings", "show");
+		Assert.DoesNotContain("music play menu_music", lines);
+		Assert.Equal(("Off", "Off", "On"), (game.Pref("settingsSound"), game.Pref("settingsMusic"), game.Pref("settingsSFX")));
+		Assert.Equal("Off", Game.Text(Game.Line(lines, "Settings/Sound/Label")));
 	}
 
 	[Fact]
