@@ -27,7 +27,8 @@ sealed class Game : IDisposable
 			UseShellExecute = false,
 		};
 		start.Environment["UNITY_PERSISTENT_DATA_PATH"] = DataPath;
-		start.Environment["http_proxy"] = proxy ?? "";
+		// without a listener, web requests go to a closed port of this machine, never outside
+		start.Environment["http_proxy"] = proxy ?? "http://127.0.0.1:9";
 		m_process = Process.Start(start);
 	}
 
