@@ -2,10 +2,8 @@
 // 1024x768 landscape screen on Android, loads the menu, and then takes typed commands from
 // standard input (shared/scenes.md lists them).
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 public static class Player
@@ -65,29 +63,22 @@ public static class Player
 	{
 		Camera camera = UICamera.mainCamera;
 		int mask = camera ? (int)camera.GetComponent<UICamera>().eventReceiverMask : 0;
-		GameObject target = Objects().FirstOrDefault(go => go.name == name && go.activeInHierarchy
+		GameObject target = Engine.AllObjects().FirstOrDefault(go => go.name == name && go.activeInHierarchy
 			&& (go.GetComponent<UIButton>() || go.GetComponent<UIToggle>()) && (mask & (1 << go.layer)) != 0);
 		if (!target)
 		{
 			Console.WriteLine("no button " + name);
 			return;
 		}
-		try
-		{
-			if (target.GetComponent<UIButton>()) target.GetComponent<UIButton>().OnClick();
-			else target.GetComponent<UIToggle>().OnClick();
-		}
-		catch (TargetInvocationException e)
-		{
-			Console.WriteLine(e.InnerException.GetType().Name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace);
-		}
+		if (target.GetComponent<UIButton>()) target.GetComponent<UIButton>().OnClick();
+		else target.GetComponent<UIToggle>().OnClick();
 	}
 
 	static void Show()
 	{
 		Console.WriteLine("screen " + Engine.sceneName + " " + Screen.width + "x" + Screen.height);
 		Camera camera = UICamera.mainCamera;
-		foreach (GameObject go in Objects().Where(go => go.activeInHierarchy))
+		foreach (GameObject go in Engine.AllObjects().Where(go => go.activeInHierarchy))
 		{
 			UIWidget widget = go.GetComponent<UIWidget>();
 			if (widget)
@@ -102,18 +93,6 @@ public static class Player
 			UIToggle toggle = go.GetComponent<UIToggle>();
 			if (toggle) Console.WriteLine("UIToggle " + PathOf(go) + " value=" + (toggle.value ? "true" : "false"));
 		}
-	}
-
-	static IEnumerable<GameObject> Objects()
-	{
-		return Engine.roots.ToList().SelectMany(Walk);
-	}
-
-	static IEnumerable<GameObject> Walk(GameObject go)
-	{
-		yield return go;
-		foreach (Transform child in go.transform)
-			foreach (GameObject g in Walk(child.gameObject)) yield return g;
 	}
 
 	static string PathOf(GameObject go)

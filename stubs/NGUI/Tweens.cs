@@ -15,20 +15,15 @@ public class EventDelegate
 		m_methodName = methodName;
 	}
 
-	/// <summary>Calls the method on the target, public or not, static or not.</summary>
+	/// <summary>
+	/// Calls the method on the target, public or not, static or not; an exception in it is printed,
+	/// as the engine does for its messages.
+	/// </summary>
 	public void Execute()
 	{
-		for (System.Type t = m_target.GetType(); t != null; t = t.BaseType)
-		{
-			MethodInfo m = t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-				.FirstOrDefault(x => x.Name == m_methodName && x.GetParameters().Length == 0);
-			if (m != null)
-			{
-				m.Invoke(m.IsStatic ? null : m_target, null);
-				return;
-			}
-		}
-		Debug.LogError("No method " + m_methodName + " on " + m_target.GetType().Name);
+		MethodInfo m = Engine.FindMethod(m_target.GetType(), m_methodName);
+		if (m != null) Engine.Call(m_target, m, null);
+		else Debug.LogError("No method " + m_methodName + " on " + m_target.GetType().Name);
 	}
 
 	public static void Execute(List<EventDelegate> list)

@@ -51,9 +51,6 @@ namespace UnityEngine
 			s_messages.Add(new[] { objectName, method, message });
 		}
 
-		/// <summary>The root objects, in hierarchy order.</summary>
-		public static IList<GameObject> roots { get { return s_roots.AsReadOnly(); } }
-
 		public static void LoadScene(string name)
 		{
 			s_pendingScene = name;
@@ -139,7 +136,8 @@ namespace UnityEngine
 
 		internal static void RemoveRoot(GameObject go) { s_roots.Remove(go); }
 
-		internal static IEnumerable<GameObject> AllObjects()
+		/// <summary>Every object, in hierarchy order.</summary>
+		public static IEnumerable<GameObject> AllObjects()
 		{
 			foreach (GameObject root in s_roots.ToList())
 				foreach (GameObject go in Walk(root)) yield return go;
