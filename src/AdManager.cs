@@ -141,8 +141,10 @@ public class AdManager : MonoBehaviour {
                 plugin.FailedToReceiveAd += didFailToRecieveAd;
             }
 
-            // Start assumes at least one plugin was added. An empty list throws here.
-            pbAdPlugins[0].RequestBannerAd(false);
+            // As in Update, the first banner is requested only when a plugin was added.
+            if (pbAdPlugins.Count > 0) {
+                pbAdPlugins[0].RequestBannerAd(false);
+            }
             PBInfo.onOrientationChanged();
             initialRequestDelay = 5;
         } else {

@@ -58,6 +58,7 @@ public class AudioManager : MonoBehaviour
     {
         if (m_instance.m_music)
         {
+            m_instance.m_music.volume = volume;
             m_instance.m_music.Play();
         }
     }
@@ -66,7 +67,14 @@ public class AudioManager : MonoBehaviour
     {
         if (m_instance.m_music)
         {
-            m_instance.m_music.Pause();
+            if (doPause)
+            {
+                m_instance.m_music.Pause();
+            }
+            else
+            {
+                m_instance.m_music.UnPause();
+            }
         }
     }
 

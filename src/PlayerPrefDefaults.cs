@@ -4,7 +4,7 @@ public class PlayerPrefDefaults : MonoBehaviour
 {
 	#region private members
 	
-	PlayerPrefDefaults m_instance;
+	static PlayerPrefDefaults m_instance;
 	
 	#endregion
 	

@@ -89,7 +89,13 @@ sealed class Game : IDisposable
 	{
 		List<string> screen = Run("wait 0.3", "show");
 		string label = screen.First(l => l.Contains("/Keyboard/Tile_") && l.Contains("/Letter ") && Text(l) == char.ToUpper(letter).ToString());
-		(int x, int y) = Position(Line(screen, PathOf(label).Replace("/Letter", "")));
+		return DragTile(screen, PathOf(label).Replace("/Letter", ""), toX, toY);
+	}
+
+	/// <summary>Drags the keyboard tile at the path given, as shown on the screen given, to a screen point.</summary>
+	public List<string> DragTile(List<string> screen, string path, int toX = 300, int toY = 400)
+	{
+		(int x, int y) = Position(Line(screen, path));
 		return Run("press " + (x + 20) + " " + (y - 20), "move " + toX + " " + toY, "release", "wait 0.5");
 	}
 

@@ -277,6 +277,7 @@ namespace WordGames
 			for(int i=0; i<m_answerSlots.Count; i++)
 			{
 				NGUITools.SetActive(m_answerSlots[ i ].gameObject, false);
+				Destroy(m_answerSlots[ i ].gameObject);
 			}
 			
 			m_answerSlots.Clear();

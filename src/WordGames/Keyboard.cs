@@ -181,10 +181,11 @@ namespace WordGames
 
 			if(key != NO_SELECTED_INDEX)
 			{
-				m_isTouching = true;
-				
 				Debug.Log("key: " + key);
 				SelectKey(pt);
+				
+				// A disabled key or a blank tile selects nothing, so the touch is not taken.
+				m_isTouching = m_selectedIndex != NO_SELECTED_INDEX;
 			}
 		}
 		

@@ -150,7 +150,7 @@ namespace WordGames
 				// stay intact.
 				if(m_boardTiles[i].IsEmpty())
 				{
-					m_boardTiles[i].SetKeyByIndex(Random.Range(0,25));
+					m_boardTiles[i].SetKeyByIndex(Random.Range(0,26));
 				}
 			}
 		}

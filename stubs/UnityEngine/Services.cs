@@ -185,9 +185,11 @@ namespace UnityEngine
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioClip clip;
+		public float volume = 1f;
 
 		public void Play() { Console.WriteLine("music play " + clip?.name); }
 		public void Pause() { Console.WriteLine("music pause " + clip?.name); }
+		public void UnPause() { Console.WriteLine("music unpause " + clip?.name); }
 	}
 
 	public sealed class WaitForSeconds
