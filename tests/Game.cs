@@ -62,8 +62,6 @@ sealed class Game : IDisposable
 		return screen.FirstOrDefault(l => ShowLine.Match(l) is Match m && m.Success && m.Groups[1].Value == path);
 	}
 
-	public static string PathOf(string showLine) { return ShowLine.Match(showLine).Groups[1].Value; }
-
 	public static (int x, int y) Position(string showLine)
 	{
 		Match m = ShowLine.Match(showLine);
@@ -81,21 +79,19 @@ sealed class Game : IDisposable
 		Run("tap Hangman", "tap Close");
 	}
 
-	/// <summary>
-	/// Drags a letter from the keyboard to the screen point given (the gallows by default), after
-	/// a user's pause that lets the keyboard's last drop animation end.
-	/// </summary>
+	/// <summary>Drags a letter's key (Tile_0 to Tile_25 hold a to z) to a screen point.</summary>
 	public List<string> Drag(char letter, int toX = 300, int toY = 400)
 	{
-		List<string> screen = Run("wait 0.3", "show");
-		string label = screen.First(l => l.Contains("/Keyboard/Tile_") && l.Contains("/Letter ") && Text(l) == char.ToUpper(letter).ToString());
-		return DragTile(screen, PathOf(label).Replace("/Letter", ""), toX, toY);
+		return DragTile("Hangman/Keyboard/Tile_" + (letter - 'a'), toX, toY);
 	}
 
-	/// <summary>Drags the keyboard tile at the path given, as shown on the screen given, to a screen point.</summary>
-	public List<string> DragTile(List<string> screen, string path, int toX = 300, int toY = 400)
+	/// <summary>
+	/// Drags the keyboard tile at the path given to the screen point given (the gallows by default),
+	/// after a user's pause that lets the keyboard's last drop animation end.
+	/// </summary>
+	public List<string> DragTile(string path, int toX = 300, int toY = 400)
 	{
-		(int x, int y) = Position(Line(screen, path));
+		(int x, int y) = Position(Line(Run("wait 0.3", "show"), path));
 		return Run("press " + (x + 20) + " " + (y - 20), "move " + toX + " " + toY, "release", "wait 0.5");
 	}
 

@@ -73,8 +73,8 @@ public class HangmanTests
 		Assert.Equal("1.00,1.00,1.00,1.00", Game.Color(Game.Line(screen, "Hangman/Keyboard/Tile_" + (wrong[1] - 'a'))));
 
 		// Neither a greyed key nor a blank tile picks up the last letter dragged.
-		Assert.DoesNotContain(game.DragTile(game.Run("wait 0.3", "show"), "Hangman/Keyboard/Tile_" + (wrong[0] - 'a')), l => l.StartsWith("correct:"));
-		Assert.DoesNotContain(game.DragTile(game.Run("wait 0.3", "show"), "Hangman/Keyboard/Tile_26"), l => l.StartsWith("correct:"));
+		Assert.DoesNotContain(game.Drag(wrong[0]), l => l.StartsWith("correct:"));
+		Assert.DoesNotContain(game.DragTile("Hangman/Keyboard/Tile_26"), l => l.StartsWith("correct:"));
 	}
 
 	[Fact]
