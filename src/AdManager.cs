@@ -483,7 +483,7 @@ public class AdManager : MonoBehaviour {
                 
                 fetchBannerAdLastTime = Time.realtimeSinceStartup;
             }
-            visibleAdHeight = (float)adHeight / (float)Screen.height;
+            visibleAdHeight = adHeight / Screen.height;
 
             Rect rt = camera.rect;
             rt.height = visibleAdHeight;

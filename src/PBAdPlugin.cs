@@ -63,7 +63,7 @@ public abstract class PBAdPlugin : MonoBehaviour
         // measurement.
         if (this.adLoaded && (this.adHeight == 0))
         {
-            this.actualHeight = (int) this.GetAdHeight();
+            this.actualHeight = this.GetAdHeight();
             if (this.actualHeight > this.adHeight)
             {
                 this.adHeight = this.actualHeight;

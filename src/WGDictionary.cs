@@ -57,14 +57,13 @@ public class WGDictionary : MonoBehaviour
 
 		// The exclude file lives in persistentDataPath, not in Resources, because it is written at
 		// runtime and has to survive restarts.
-		if(!Directory.Exists(Application.persistentDataPath as string))
+		if(!Directory.Exists(Application.persistentDataPath))
 		{
-		    Directory.CreateDirectory(Application.persistentDataPath as string);
+		    Directory.CreateDirectory(Application.persistentDataPath);
 		}
-		if(File.Exists(Application.persistentDataPath as string + EXCLUDE_FILE))
+		if(File.Exists(Application.persistentDataPath + EXCLUDE_FILE))
         {
-            string[] excludeFile = File.ReadAllLines(Application.persistentDataPath + EXCLUDE_FILE);
-            m_excludeList = new List<string>(excludeFile);
+            m_excludeList = new List<string>(File.ReadAllLines(Application.persistentDataPath + EXCLUDE_FILE));
         }
 
 		Debug.Log( "Loaded exclude list:  " + string.Join(", ",m_excludeList.ToArray()) );

@@ -60,7 +60,7 @@ namespace WordGames
 			Debug.Log ("Moving from " + m_container.transform.localPosition + " to " + m_originPos);
 			TweenPosition pos = TweenPosition.Begin(m_container.gameObject, 0.5f, m_originPos);
 			pos.method = UITweener.Method.EaseOut;
-            if ((bool)m_removeButton) {
+            if (m_removeButton) {
                 m_removeButton.gameObject.SetActive(true);
             }
         
