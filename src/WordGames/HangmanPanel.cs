@@ -49,7 +49,8 @@ namespace WordGames
 		private List<HangmanAnswerSlot> m_answerSlots;
 		
 		/// <summary>
-		/// States used here: 2 is playing and the clock runs, 3 is paused, 4 is game over.
+		/// States used here: GAME_STATE_ACTIVE is playing and the clock runs, GAME_STATE_PAUSED is
+		/// paused, GAME_STATE_ENDED is game over.
 		/// </summary>
 		private int m_gameState;
 		private string m_word;
@@ -78,7 +79,7 @@ namespace WordGames
 			m_lettersWrong = new ArrayList();
 			m_answerSlots = new List<HangmanAnswerSlot>();
 			
-			m_gameState = 0;
+			m_gameState = WGConst.GAME_STATE_INIT;
 
 			GameEventManager.GameStart += StartNewGame;
 			GameEventManager.KeyboardRelease += KeyboardReleased;
@@ -117,7 +118,7 @@ namespace WordGames
 		{
 			// The clock only advances while playing, so paused time and time after the end do not
 			// count toward the QuickDraw limit.
-			if(m_gameState == 2)
+			if(m_gameState == WGConst.GAME_STATE_ACTIVE)
 			{
 				m_time += Time.deltaTime;
 			}
@@ -200,7 +201,7 @@ namespace WordGames
 
 		public override void PauseGame()
 		{
-			m_gameState = 3;
+			m_gameState = WGConst.GAME_STATE_PAUSED;
 		}
 
 		public override void ResumeGame()
@@ -220,7 +221,7 @@ namespace WordGames
 				StartNewGame();
 			}
 			
-			m_gameState = 2;
+			m_gameState = WGConst.GAME_STATE_ACTIVE;
 		}
 
 		public override void DisableKeyboard(bool doDisable)
@@ -335,7 +336,7 @@ namespace WordGames
 
 			m_keyboard.SetDisabled(false);
 			
-			m_gameState = 2;
+			m_gameState = WGConst.GAME_STATE_ACTIVE;
 		}
 
 		#endregion
@@ -423,8 +424,8 @@ namespace WordGames
 		
 		private void EndGame(bool didWin)
 		{
-			// State 4 stops the clock in FixedUpdate, so m_time holds the total time played.
-			m_gameState = 4;
+			// GAME_STATE_ENDED stops the clock in FixedUpdate, so m_time holds the total time played.
+			m_gameState = WGConst.GAME_STATE_ENDED;
 			
 			m_keyboard.SetDisabled(true);
 			
