@@ -43,7 +43,7 @@ namespace WordGames
 			m_isTouching = false;
 			m_boardTiles = new List<LetterTile>();
 
-			Vector3 pos = Vector3.one;
+			Vector3 origScale = Vector3.one;
 
 			for(int row = 0; row < TILE_ROWS; ++row)
 			{
@@ -51,7 +51,7 @@ namespace WordGames
 				{
 					// Tiles are stored row by row, so index = row * 11 + col. For example, row 2,
 					// col 3 is index 25.
-					int index = (row * TILE_ROWS) + col;
+					int index = (row * TILE_COLS) + col;
 
 					// Y is negative so that rows go downward on screen. GetTouchPoint flips y to
 					// match this layout.
@@ -61,11 +61,11 @@ namespace WordGames
 					NGUITools.SetActive(tile.gameObject, true);
 					tile.name = "Tile_" + index;
 					tile.SetKeyByLetter('a');
-					pos = tile.transform.localScale;
+					origScale = tile.transform.localScale;
 					tile.transform.parent = this.transform;
 					// Shrinking each tile to 93% of its size leaves a visible gap on the 64-unit
 					// pitch.
-					tile.transform.localScale = pos * 0.93f;
+					tile.transform.localScale = origScale * 0.93f;
 					tile.transform.localPosition = tilePos;
 
 					m_boardTiles.Add(tile);
@@ -131,10 +131,10 @@ namespace WordGames
 		/// <summary>
 		/// Sets the disabled state.  When disabled the board won't do anything.
 		/// </summary>
-		/// <param name="isDiabled">If set to <c>true</c> is diabled.</param>
-		public void SetDisabled(bool isDiabled)
+		/// <param name="isDisabled">If set to <c>true</c> is disabled.</param>
+		public void SetDisabled(bool isDisabled)
 		{
-			m_isDisabled = isDiabled;
+			m_isDisabled = isDisabled;
 		}
 
 
@@ -171,11 +171,11 @@ namespace WordGames
 
 			do
 			{
-				int startY 			= Random.Range(0,11);
+				int startY 			= Random.Range(0,TILE_ROWS);
 				int tryY 			= startY;
 				do 
 				{
-					int startX 		= Random.Range(0,11);
+					int startX 		= Random.Range(0,TILE_COLS);
 					int tryX 		= startX;
 					do
 					{
@@ -183,10 +183,10 @@ namespace WordGames
 						{
 							return true;
 						}
-						tryX = (tryX + 1)%11;
+						tryX = (tryX + 1)%TILE_COLS;
 					} while (tryX != startX);
 
-					tryY = (tryY + 1)%11;
+					tryY = (tryY + 1)%TILE_ROWS;
 				} while(tryY != startY);
 
 				tryDir = (tryDir + 1)%8;
@@ -210,7 +210,7 @@ namespace WordGames
 			// Bounds check per axis. A forward step needs start + length <= 11, and a backward
 			// step needs start >= length - 1. For example, a 5-letter word going right can start
 			// at x 0..6.
-			if(m_direction[dir,0] == 1 && word.Length + xStart > 11)
+			if(m_direction[dir,0] == 1 && word.Length + xStart > TILE_COLS)
 			{
 				return false;
 			}
@@ -220,7 +220,7 @@ namespace WordGames
 				return false;
 			}
 
-			if(m_direction[dir,1] == 1 && word.Length + yStart > 11)
+			if(m_direction[dir,1] == 1 && word.Length + yStart > TILE_ROWS)
 			{
 				return false;
 			}
@@ -235,7 +235,7 @@ namespace WordGames
 			int tryY = yStart;
 			for(int j = 0; j < word.Length; j++)
 			{
-				tile = m_boardTiles[tryX + 11 * tryY];
+				tile = m_boardTiles[tryX + TILE_COLS * tryY];
 
 				// Words may cross, but only where the tile already holds the same letter.
 				if(tile.IsEmpty() == false && tile.GetLetter().ToCharArray()[0] != word.ToCharArray()[j])
@@ -253,7 +253,7 @@ namespace WordGames
 			tryY = yStart;
 			for(int j = 0; j < word.Length; j++)
 			{
-				m_boardTiles[tryX + 11 * tryY].SetKeyByLetter(word.ToCharArray()[j]);
+				m_boardTiles[tryX + TILE_COLS * tryY].SetKeyByLetter(word.ToCharArray()[j]);
 				tryX += m_direction[dir,0];
 				tryY += m_direction[dir,1];
 			}
@@ -330,8 +330,8 @@ namespace WordGames
 
 			Vector2 worldPt = GetTouchPoint();
 
-			int startIndex  = GetBoardIndexFromPoint(worldPt);
-			if(startIndex == NO_SELECTED_INDEX)
+			int currIndex  = GetBoardIndexFromPoint(worldPt);
+			if(currIndex == NO_SELECTED_INDEX)
 			{
 				return;
 			}
@@ -364,7 +364,7 @@ namespace WordGames
 			}
 
 			// get point of current letter
-			Vector2 currPt = new Vector2(startIndex % TILE_COLS * tileSize + tileSize * 0.5f, Mathf.FloorToInt(startIndex / TILE_COLS) * tileSize + tileSize * 0.5f);
+			Vector2 currPt = new Vector2(currIndex % TILE_COLS * tileSize + tileSize * 0.5f, Mathf.FloorToInt(currIndex / TILE_COLS) * tileSize + tileSize * 0.5f);
 			// From here on, diffX and diffY are measured between tile centres, so they are whole
 			// multiples of tileSize.
 			diffX = currPt.x - startPt.x;
@@ -385,14 +385,14 @@ namespace WordGames
 				// 128, floor((128 + 32) / 64) = 2 tiles.
 				m_endingIndex = m_startingIndex + Mathf.FloorToInt((diffX + tileSize/2)/tileSize);
 
-				int startRow = Mathf.Min(m_startingIndex % TILE_COLS, m_endingIndex % TILE_COLS);
-				int startCol = Mathf.FloorToInt(m_startingIndex / TILE_COLS);
+				int startCol = Mathf.Min(m_startingIndex % TILE_COLS, m_endingIndex % TILE_COLS);
+				int startRow = Mathf.FloorToInt(m_startingIndex / TILE_COLS);
 				int length = Mathf.Abs(m_startingIndex % TILE_COLS - m_endingIndex % TILE_COLS);
 
 				LetterTile tile;
 				for(int i = 0; i <= length; ++i)
 				{
-					tile = m_boardTiles[(startCol * TILE_COLS) + (startRow + i)];
+					tile = m_boardTiles[(startRow * TILE_COLS) + (startCol + i)];
 					tile.SetRed(true);
 					m_selectedWord += tile.GetLetter();
 				}
@@ -401,21 +401,21 @@ namespace WordGames
 			{
 				m_endingIndex = m_startingIndex + Mathf.FloorToInt((diffY + tileSize/2)/tileSize) * TILE_COLS;
 
-				int startRow = m_startingIndex % TILE_COLS;
-				int startCol = Mathf.Min(Mathf.FloorToInt(m_startingIndex / TILE_COLS), Mathf.FloorToInt(m_endingIndex / TILE_COLS));
+				int startCol = m_startingIndex % TILE_COLS;
+				int startRow = Mathf.Min(Mathf.FloorToInt(m_startingIndex / TILE_COLS), Mathf.FloorToInt(m_endingIndex / TILE_COLS));
 				int length = Mathf.Abs(Mathf.FloorToInt(m_startingIndex / TILE_COLS) - Mathf.FloorToInt(m_endingIndex / TILE_COLS));
 
 				LetterTile tile;
 				for(int i = 0; i <= length; ++i)
 				{
-					tile = m_boardTiles[((startCol + i)*TILE_COLS) + startRow];
+					tile = m_boardTiles[((startRow + i)*TILE_COLS) + startCol];
 					tile.SetRed(true);
 					m_selectedWord += tile.GetLetter();
 				}
 			}
 			else if(atan > 27.5f && atan < 62.5f)
 			{
-				m_endingIndex = startIndex;
+				m_endingIndex = currIndex;
 
 				int rowDiff = Mathf.FloorToInt(m_startingIndex / TILE_COLS) - Mathf.FloorToInt(m_endingIndex / TILE_COLS);
 				int colDiff = m_startingIndex % TILE_COLS - m_endingIndex % TILE_COLS;
