@@ -68,7 +68,7 @@ public class AdMobPlugin : PBAdPlugin
 			AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 			AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 			
-			AndroidJavaClass pluginClass = new AndroidJavaClass("com.google.unity.GPAdMobPluginPB");
+			AndroidJavaClass pluginClass = new AndroidJavaClass(pluginName);
 			pluginClass.CallStatic("createBannerView", activity, publisherId, adSize, positionAtTop);
             bannerEnabled = true;
             bannerInvalid = false;
@@ -166,7 +166,7 @@ public class AdMobPlugin : PBAdPlugin
 	}
 	#endregion
 
-	#region Calls from PGGoogleAdMobPlugin
+	#region Calls from GPAdMobPluginPB
 	/// <summary>
 	/// adHeight is set to 0 after each load. On its own, the shown code does not use this value to
 	/// reset anything else.

@@ -10,11 +10,11 @@ public class AmazonAdPlugin : PBAdPlugin
 
     public static void CreatePlugin(GameObject adManagerObject)
     {
-        GameObject obj2 = new GameObject();
-        AmazonAdPlugin plugin = obj2.AddComponent<AmazonAdPlugin>();
+        GameObject go = new GameObject();
+        AmazonAdPlugin plugin = go.AddComponent<AmazonAdPlugin>();
         if (adManagerObject != null)
         {
-            obj2.transform.parent = adManagerObject.transform;
+            go.transform.parent = adManagerObject.transform;
         }
         plugin.providerName = "PB_AmazonAds";
         plugin.bannerAppID = PBProjectProperties.AmazonAppID;
@@ -44,16 +44,16 @@ public class AmazonAdPlugin : PBAdPlugin
         {
             // The Java plugin needs the current activity to attach the banner, so it is fetched
             // from UnityPlayer on every call.
-            AndroidJavaObject obj2 = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
-            AndroidJavaClass class2 = new AndroidJavaClass(pluginName);
-            class2.CallStatic("createBannerView", new object[] { obj2, publisherId, positionAtTop });
+            AndroidJavaObject activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaClass pluginClass = new AndroidJavaClass(pluginName);
+            pluginClass.CallStatic("createBannerView", new object[] { activity, publisherId, positionAtTop });
             base.bannerEnabled = true;
             base.adVisible = false;
             base.bannerInvalid = false;
             base.lastTime = Time.realtimeSinceStartup;
             // The interstitial is prepared alongside the banner, but interstitialEnabled stays
             // false until RequestInterstitialAd runs.
-            class2.CallStatic("createInterstitialAd", new object[] { obj2 });
+            pluginClass.CallStatic("createInterstitialAd", new object[] { activity });
         }
     }
 
@@ -66,38 +66,38 @@ public class AmazonAdPlugin : PBAdPlugin
     {
         // Fallback height used when the banner is invalid, off Android, or the size string cannot
         // be parsed.
-        int num = 90;
+        int adHeight = 90;
         if ((Application.platform == RuntimePlatform.Android) && !base.bannerInvalid)
         {
-            AndroidJavaClass class2 = new AndroidJavaClass(pluginName);
-            string str = class2.CallStatic<string>("getAdSize", new object[0]);
-            Vector2 vector = Vector2.zero;
+            AndroidJavaClass pluginClass = new AndroidJavaClass(pluginName);
+            string adSize = pluginClass.CallStatic<string>("getAdSize", new object[0]);
+            Vector2 size = Vector2.zero;
             // Expects "SIZE: w,h"; the length check needs at least four characters after the
             // six-character prefix, e.g. "SIZE: 320,50" yields a height of 50.
-            if (str.StartsWith("SIZE: ") && (str.Length > 9))
+            if (adSize.StartsWith("SIZE: ") && (adSize.Length > 9))
             {
-                str = str.Substring(6);
-                string[] strArray = str.Split(new char[] { ',' });
-                if (strArray.Length == 2)
+                adSize = adSize.Substring(6);
+                string[] dimensions = adSize.Split(new char[] { ',' });
+                if (dimensions.Length == 2)
                 {
                     try
                     {
-                        vector.x = int.Parse(strArray[0]);
-                        vector.y = int.Parse(strArray[1]);
+                        size.x = int.Parse(dimensions[0]);
+                        size.y = int.Parse(dimensions[1]);
                     }
                     catch
                     {
-                        Debug.Log("Error with conversion:" + str);
+                        Debug.Log("Error with conversion:" + adSize);
                     }
-                    PBInfo.Log("Reported AdSize = " + str);
-                    PBInfo.Log("AdSize: " + vector);
-                    // If parsing failed, vector.y stays zero and the height returned is 0, not the
+                    PBInfo.Log("Reported AdSize = " + adSize);
+                    PBInfo.Log("AdSize: " + size);
+                    // If parsing failed, size.y stays zero and the height returned is 0, not the
                     // fallback.
-                    num = (int) vector.y;
+                    adHeight = (int) size.y;
                 }
             }
         }
-        return num;
+        return adHeight;
     }
 
     public override bool isInterstitialReady()

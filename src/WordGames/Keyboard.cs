@@ -319,7 +319,7 @@ namespace WordGames
 			
 			// Number of tiles in the alphabetical grid, a whole number of rows: 4 columns give 28
 			// and 9 columns give 27. This count must not exceed the tiles built in Awake.
-			int rowCount = Mathf.CeilToInt(26f / m_columnCount) * m_columnCount;
+			int tileCount = Mathf.CeilToInt(26f / m_columnCount) * m_columnCount;
 
 			// The QWERTY layout is only used with 9 columns, which the panel sets in portrait. It
 			// switches to 10 columns so the keyboard width is 700.
@@ -374,7 +374,7 @@ namespace WordGames
 			{
 				m_isQwerty = false;
 				
-				for(int i=0; i<rowCount; i++)
+				for(int i=0; i<tileCount; i++)
 				{
 					x = i % m_columnCount * TILE_SIZE;
 					y = Mathf.FloorToInt(i / m_columnCount) * TILE_SIZE;

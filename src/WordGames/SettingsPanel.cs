@@ -25,11 +25,11 @@ namespace WordGames
 			// hide word mix and word match
 			NGUITools.SetActive(m_wordMatchButton.gameObject, false);
 			NGUITools.SetActive(m_wordMixButton.gameObject, false);
-			UILabel[] ls = GetComponentsInChildren<UILabel>();
+			UILabel[] labels = GetComponentsInChildren<UILabel>();
 			
-			for(int i = 0; i < ls.Length; i++) {
-				if (ls[i].name.Equals("Word Mix Label") || ls[i].name.Equals("Word Match Label")) {
-					NGUITools.SetActive(ls[i].gameObject, false);
+			for(int i = 0; i < labels.Length; i++) {
+				if (labels[i].name.Equals("Word Mix Label") || labels[i].name.Equals("Word Match Label")) {
+					NGUITools.SetActive(labels[i].gameObject, false);
 				}
 			}
 
